@@ -44,10 +44,14 @@ public class NoInternetRoot : MonoBehaviour
 		{
 			AskRemoveAds.Instance.CloseAskWindow();
 		}
-		// Returns MainMenu's Escape handling to settings if that panel was open beneath.
+		// Returns MainMenu's Escape handling to settings if that panel was open beneath, else to nothing.
 		if(SceneManager.GetActiveScene().name=="MainMenu" && MainMenu.Single.isOpenSettings)
 		{
 			MainMenu.Single.currentState=MainMenu.State.openSettings;
+		}
+		else if(SceneManager.GetActiveScene().name=="MainMenu")
+		{
+			MainMenu.Single.currentState=MainMenu.State.None;
 		}
 		if(SceneManager.GetActiveScene().name=="Level")
 		{

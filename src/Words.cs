@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The texts of the selected language; a key with no text answers itself.
+/// </summary>
+public class Words
+{
+	public static Dictionary<string,string> words = new Dictionary<string,string>();
+
+	public static string GetWords(string key)
+	{
+		string word;
+		return words.TryGetValue(key, out word) ? word : key;
+	}
+}
