@@ -126,8 +126,8 @@ public class Scenes
 			vars.cars.Add(car);
 		}
 		Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(40, 1, 1000));
-		Box("WallLeft", new Vector3(-8, 0, 0), new Vector3(1, 20, 1000));
-		Box("WallRight", new Vector3(8, 0, 0), new Vector3(1, 20, 1000));
+		Box("WallLeft", new Vector3(-5, 0, 0), new Vector3(1, 20, 1000));
+		Box("WallRight", new Vector3(5, 0, 0), new Vector3(1, 20, 1000));
 		AddNavigation(Make("Navigation"));
 		Make("PauseBackground").AddComponent<UIPanel>().alpha = 0;
 		Make("PauseContainer").AddComponent<UIWidget>().alpha = 0;

@@ -200,7 +200,7 @@ namespace UnityEngine
 			return Math.Abs(offset.x) <= size.x / 2 && Math.Abs(offset.y) <= size.y / 2 && Math.Abs(offset.z) <= size.z / 2;
 		}
 
-		// Distance along the ray to the box, or infinity when it misses.
+		// Distance along the ray to the box, or infinity when it misses or starts inside, as in Unity.
 		internal float Hit(Ray ray)
 		{
 			Vector3 origin = ray.origin - transform.position;
@@ -208,7 +208,7 @@ namespace UnityEngine
 			bool hit = Slab(origin.x, ray.direction.x, size.x / 2, ref near, ref far)
 				&& Slab(origin.y, ray.direction.y, size.y / 2, ref near, ref far)
 				&& Slab(origin.z, ray.direction.z, size.z / 2, ref near, ref far);
-			return hit ? near : float.PositiveInfinity;
+			return hit && near > 0 ? near : float.PositiveInfinity;
 		}
 
 		static bool Slab(float origin, float direction, float half, ref float near, ref float far)
