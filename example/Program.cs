@@ -67,7 +67,7 @@ public class Program
 			}
 			break;
 		default:
-			Console.WriteLine("Commands: wait SECONDS | key KEYCODE | axis NAME VALUE | slider OBJECT VALUE | call TYPE METHOD | load SCENE | show [OBJECT]");
+			Console.WriteLine("Unknown command: " + line);
 			break;
 		}
 		PlayerLoop.Frame();

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class Scenes
 {
-	public static string configUrl = new Uri(Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/config.json"))).AbsoluteUri;
+	public static string configUrl = new Uri(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/config.json")).AbsoluteUri;
 
 	public static void Register()
 	{

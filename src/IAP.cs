@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// In-app purchases: the products in the order that their buttons pass as num. A processed purchase
-/// raises purchaseComplete with its id; "Remove Ads" also stores the ads flag and raises successBuy.
+/// In-app purchases; the products stand in the order that the buttons pass as num.
 /// </summary>
 public class IAP : MonoBehaviour, IStoreListener
 {

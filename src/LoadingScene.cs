@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>
-/// Shown between scenes: loads the scene that the caller named.
-/// </summary>
 public class LoadingScene : MonoBehaviour
 {
 	public static string sceneName;

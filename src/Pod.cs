@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A pod's number and its ratings, each lighting that many slots in the menu.
-/// </summary>
 public class Pod : MonoBehaviour
 {
 	public int numberPod;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// The texts of the selected language; a key with no text answers itself.
-/// </summary>
 public class Words
 {
 	public static Dictionary<string,string> words = new Dictionary<string,string>();

@@ -19,10 +19,6 @@ namespace UnityEngine.Purchasing
 		UserCancelled
 	}
 
-	public interface IPurchasingModule
-	{
-	}
-
 	public interface IExtensionProvider
 	{
 	}
@@ -40,7 +36,7 @@ namespace UnityEngine.Purchasing
 		void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
 	}
 
-	public class StandardPurchasingModule : IPurchasingModule
+	public class StandardPurchasingModule
 	{
 		public static StandardPurchasingModule Instance()
 		{
@@ -52,7 +48,7 @@ namespace UnityEngine.Purchasing
 	{
 		internal List<Product> products = new List<Product>();
 
-		public static ConfigurationBuilder Instance(IPurchasingModule module)
+		public static ConfigurationBuilder Instance(StandardPurchasingModule module)
 		{
 			return new ConfigurationBuilder();
 		}
