@@ -21,7 +21,14 @@ public class Program
 		string line;
 		while(!PlayerLoop.quit && (line = Console.ReadLine()) != null)
 		{
-			Run(line);
+			try
+			{
+				Run(line);
+			}
+			catch(Exception e)
+			{
+				Console.WriteLine(e.GetBaseException().Message);
+			}
 		}
 		// As Unity does on quitting, the preferences are written.
 		PlayerPrefs.Save();
