@@ -95,8 +95,7 @@ public class Program
 	{
 		string line = shown.name + " at " + shown.transform.position + " facing " + shown.transform.forward;
 		UILabel label = shown.GetComponent<UILabel>();
-		UIWidget widget = shown.GetComponent<UIWidget>();
-		UIPanel panel = shown.GetComponent<UIPanel>();
+		UIRect widget = shown.GetComponent<UIRect>();
 		UISlider slider = shown.GetComponent<UISlider>();
 		if(label != null)
 		{
@@ -105,10 +104,6 @@ public class Program
 		if(widget != null)
 		{
 			line += string.Format(CultureInfo.InvariantCulture, " alpha {0:F2}", widget.alpha);
-		}
-		if(panel != null)
-		{
-			line += string.Format(CultureInfo.InvariantCulture, " alpha {0:F2}", panel.alpha);
 		}
 		if(slider != null)
 		{

@@ -1,7 +1,7 @@
 // Stand-in for the NGUI widgets: plain components holding the values that the game sets and reads.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
+public class UIRect : MonoBehaviour
 {
 	public Color color = new Color(1, 1, 1, 1);
 
@@ -10,6 +10,10 @@ public class UIWidget : MonoBehaviour
 		get { return color.a; }
 		set { color.a = value; }
 	}
+}
+
+public class UIWidget : UIRect
+{
 }
 
 public class UILabel : UIWidget
@@ -25,9 +29,8 @@ public class UITexture : UIWidget
 {
 }
 
-public class UIPanel : MonoBehaviour
+public class UIPanel : UIRect
 {
-	public float alpha = 1;
 }
 
 public class UISlider : MonoBehaviour
