@@ -94,7 +94,7 @@ public class MainMenu : MonoBehaviour
 		IAP.fail+=FailInapp;
 		IAP.successBuy += SuccessInapp;
 		IAP.purchaseComplete += UnlockPods;
-		// Border restarts itself every 2 seconds, so each enable begins another fade loop.
+		// Border restarts itself every 2 seconds until OnDisable stops it.
 		StartCoroutine(Border());
 	}
 	
@@ -103,7 +103,7 @@ public class MainMenu : MonoBehaviour
 		IAP.fail-=FailInapp;
 		IAP.successBuy -= SuccessInapp;
 		IAP.purchaseComplete -= UnlockPods;
-		StopCoroutine(Border());
+		StopAllCoroutines();
 	}
 	void UnlockPods(string _id)
 	{

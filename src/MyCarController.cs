@@ -37,9 +37,8 @@ public class MyCarController : MonoBehaviour
 
 	void Update ()
 	{
-		// Not an accumulation: this equals powerMax*deltaTime/8, so thrust depends on frame rate,
-		// e.g. 50*0.016/8 = 0.1 at 60 fps.
-		powerInput = Mathf.Lerp(0f, powerMax, Time.deltaTime/8f) ;
+		// Not an accumulation: the fixed step keeps thrust the same at any frame rate, 50*0.02/8 = 0.125.
+		powerInput = Mathf.Lerp(0f, powerMax, Time.fixedDeltaTime/8f) ;
 		axisInput = Input.GetAxis("Vertical") ;
 		turnInput = Input.GetAxis("Horizontal");
 		breakPower = Input.GetAxis("Jump");

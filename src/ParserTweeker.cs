@@ -66,5 +66,7 @@ public class ParserTweeker : MonoBehaviour
 		_timeToDestroy = timeToDestroy;
 
 		_timeToLoad = timeToLoad;
+
+		_exitIfError = exitIfError;
 	}
 } // ParserTweeker

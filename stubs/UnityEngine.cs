@@ -137,9 +137,9 @@ namespace UnityEngine
 			PlayerLoop.Step(new PlayerLoop.Routine { owner = this, body = routine });
 		}
 
-		public void StopCoroutine(IEnumerator routine)
+		public void StopAllCoroutines()
 		{
-			PlayerLoop.routines.RemoveAll(delegate(PlayerLoop.Routine running) { return running.body == routine; });
+			PlayerLoop.routines.RemoveAll(delegate(PlayerLoop.Routine running) { return running.owner == this; });
 		}
 	}
 
@@ -295,6 +295,7 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1;
 		public static float time;
+		public static float fixedDeltaTime = 0.02f;
 
 		public static float deltaTime
 		{

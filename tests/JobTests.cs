@@ -259,6 +259,12 @@ public class JobTests
 		Play("load Level", "axis Horizontal 1", "wait 4");
 		Console.SetOut(console);
 		Assert.Contains("Collider with:WallRight", log.ToString());
+		Play("load Level", "wait 1");
+		float speed = Find<Rigidbody>("Car1").velocity.z;
+		Play("load Level");
+		Time.timeScale = 2;
+		Run("wait 0.5");
+		Assert.InRange(Find<Rigidbody>("Car1").velocity.z, speed - 1, speed + 1);
 	}
 
 	[Fact]
