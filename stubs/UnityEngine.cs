@@ -299,7 +299,7 @@ namespace UnityEngine
 
 		public static float deltaTime
 		{
-			get { return 0.02f * timeScale; }
+			get { return fixedDeltaTime * timeScale; }
 		}
 	}
 
