@@ -37,7 +37,7 @@ public class StartParser : MonoBehaviour
 		private set { _isTest = value; }
 	}
 
-	bool customoCodeIsInitialized = false;
+	bool customCodeIsInitialized = false;
 	bool parsingIsFinished = false;
 
 	[Header("Удалить префсы после старта (EDITOR ONLY!):")]
@@ -51,7 +51,7 @@ public class StartParser : MonoBehaviour
 
 	void OnCustomCodeInitialized()
 	{
-		customoCodeIsInitialized = true;
+		customCodeIsInitialized = true;
 
 		TryShowStatus();
 	}
@@ -99,7 +99,7 @@ public class StartParser : MonoBehaviour
 	void StartShowStatus()
 	{
 		string[] statusLog = new string[7];
-		for( int i=0; i<7; ++i ) {
+		for( int i=0; i<statusLog.Length; ++i ) {
 			statusLog[i] = string.Empty ;
 		}
 	}
