@@ -155,16 +155,13 @@ public class Navigation : MonoBehaviour
             case WindowState.Options:
                 if(Application.loadedLevelName.Contains("Level"))
                 {
-                    var option = GameObject.Find("OptionsContainer").GetComponent<UIWidget>();
-                    var pause = GameObject.Find("PauseContainer").GetComponent<UIWidget>();
-                    option.alpha = 0;
-                    pause.alpha = 1;
+                    GameObject.Find("OptionsContainer").GetComponent<UIWidget>().alpha = 0;
+                    GameObject.Find("PauseContainer").GetComponent<UIWidget>().alpha = 1;
                     State = WindowState.Pause;
                 }
                 else
                 {
-                    var option = GameObject.Find("OptionsBackground").GetComponent<UIWidget>();
-                    option.alpha = 0;
+                    GameObject.Find("OptionsBackground").GetComponent<UIWidget>().alpha = 0;
                     State = WindowState.MainMenu;
                 }
                 break;
