@@ -82,11 +82,11 @@ public class Navigation : MonoBehaviour
 
                 if(State==WindowState.SelectTrack)
                 {
-                    var p = GameObject.Find("SelectTrackContainer").GetComponent<UIWidget>();
-                    GameObject.Find("Logo").GetComponent<UITexture>().alpha = p.alpha;
+                    var trackPanel = GameObject.Find("SelectTrackContainer").GetComponent<UIWidget>();
+                    GameObject.Find("Logo").GetComponent<UITexture>().alpha = trackPanel.alpha;
                     // Toggles the track panel: near-zero alpha becomes 1, anything else 0, after
                     // copying its old alpha to the logo.
-                    p.alpha = Math.Abs(p.alpha) < 0.001f ? 1 : 0;
+                    trackPanel.alpha = Math.Abs(trackPanel.alpha) < 0.001f ? 1 : 0;
                 }
                 break;
         }
