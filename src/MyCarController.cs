@@ -21,7 +21,7 @@ public class MyCarController : MonoBehaviour
 	private float powerInput;
 	private float axisInput;
 	private float turnInput;
-	private float breakPower;
+	private float brakePower;
 
 	private Rigidbody carRigidbody;
 	private Transform _tr;
@@ -41,7 +41,7 @@ public class MyCarController : MonoBehaviour
 		powerInput = Mathf.Lerp(0f, powerMax, Time.fixedDeltaTime/8f) ;
 		axisInput = Input.GetAxis("Vertical") ;
 		turnInput = Input.GetAxis("Horizontal");
-		breakPower = Input.GetAxis("Jump");
+		brakePower = Input.GetAxis("Jump");
 		print(carRigidbody.velocity);
 	}
 
@@ -66,7 +66,7 @@ public class MyCarController : MonoBehaviour
 		Debug.DrawRay(MoveRay.origin, MoveRay.direction * 100, Color.green);
 
 
-		if(breakPower!=0)
+		if(brakePower!=0)
 		{
 			// Runs each physics step while Jump is held, cutting speed 4% per step.
 			carRigidbody.velocity=carRigidbody.velocity*0.96f;
