@@ -46,7 +46,7 @@ public class Program
 		switch(words[0])
 		{
 		case "wait":
-			for(float waited = 0.02f; waited < Number(rest) && !PlayerLoop.quit; waited += 0.02f)
+			for(float waited = Time.fixedDeltaTime; waited < Number(rest) && !PlayerLoop.quit; waited += Time.fixedDeltaTime)
 			{
 				PlayerLoop.Frame();
 			}
